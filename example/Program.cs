@@ -6,7 +6,11 @@ using System.Linq;
 using UnityEngine;
 
 bool quit = false;
-Application.quitting += () => quit = true;
+Application.quitting += () =>
+{
+    quit = true;
+    Console.WriteLine("The game quits.");
+};
 Room.Load();
 Console.WriteLine("Type the buttons to hold for a step (" + string.Join(" ", Room.buttons) + "), or nothing to wait.");
 Console.WriteLine(string.Join(Environment.NewLine, Room.Screen()));
@@ -28,5 +32,8 @@ while (!quit && (line = Console.ReadLine()) != null)
         }
     }
     Room.Step(held.ToArray());
-    Console.WriteLine(string.Join(Environment.NewLine, Room.Screen()));
+    if (!quit)
+    {
+        Console.WriteLine(string.Join(Environment.NewLine, Room.Screen()));
+    }
 }

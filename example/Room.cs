@@ -166,10 +166,13 @@ public static class Room
     public static List<string> Screen()
     {
         List<string> lines = new List<string> { "Room: " + string.Join(" | ", sprites.Where(sprite => sprite.activeInHierarchy)
-            .Select(sprite => sprite.GetComponent<SpriteRenderer>().sprite.name + " " + sprite.transform.position.x.ToString("0.#") + "," + sprite.transform.position.y.ToString("0.#"))) };
+            .Select(sprite => sprite.GetComponent<SpriteRenderer>().sprite.name + " " + Coordinate(sprite.transform.position.x) + "," + Coordinate(sprite.transform.position.y))) };
         Show(canvas, lines);
         return lines;
     }
+
+    // Adding 0 turns a rounded -0 into 0.
+    static string Coordinate(float value) => (System.Math.Round(value, 1) + 0.0).ToString();
 
     static void Show(Transform transform, List<string> lines)
     {

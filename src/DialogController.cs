@@ -61,8 +61,7 @@ public class DialogController : MonoBehaviour
 
     void Update()
     {
-        // After the last line, presses wait for the queued StopDialog to close the dialog.
-        if (!this.IsOpen() || this.line >= this.dialogs.Peek().Item1.Length || !Input.GetButtonDown("Interact"))
+        if (!this.IsOpen() || !Input.GetButtonDown("Interact"))
         {
             return;
         }
@@ -72,7 +71,6 @@ public class DialogController : MonoBehaviour
         }
         else
         {
-            this.line++;
             GameController.instance.StopDialog();
         }
     }

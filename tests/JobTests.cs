@@ -72,10 +72,11 @@ public class JobTests
     {
         int calls = 0;
         Game.StartDialog(new[] { "one", "two" }, () => calls++);
-        Game.StartDialog(new[] { "three" });
         Room.Step();
         Assert.Contains("Dialog: one", Screen());
         Room.Step("Interact");
+        Game.StartDialog(new[] { "three" });
+        Room.Step();
         Assert.Contains("Dialog: two", Screen());
         Room.Step("Interact");
         Assert.Equal(1, calls);
@@ -93,6 +94,12 @@ public class JobTests
     {
         Assert.DoesNotContain(Screen(), line => line.StartsWith("Tooltip"));
         Room.Step("Right");
+        Assert.Contains("Tooltip: Fridge", Screen());
+        Room.Step("Left");
+        Assert.DoesNotContain(Screen(), line => line.StartsWith("Tooltip"));
+        Room.Step("Right");
+        UnityEngine.Object.FindObjectsOfType<Flag>().Single(flag => flag.flagName == "Water").maxRange = 2;
+        Room.Step();
         Assert.Contains("Tooltip: Fridge", Screen());
 
         // Crossing all three tiers restricts one vertical and one horizontal button and adds Drunk.
