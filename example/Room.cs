@@ -138,8 +138,7 @@ public static class Room
 
     static GameObject Sprite(string name, float x, float y)
     {
-        GameObject gameObject = new GameObject(name);
-        gameObject.transform.position = new Vector3(x, y, 0);
+        GameObject gameObject = Child(null, name, x, y);
         gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite { name = name };
         sprites.Add(gameObject);
         return gameObject;
