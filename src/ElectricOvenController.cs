@@ -47,9 +47,9 @@ public class ElectricOvenController : MonoBehaviour
         this.panel.SetActive(true);
         // Every session starts from 0m, 293K and 0m. Keep 293 equal to the start temperature used
         // for the baking animation below.
-        this.SetValue(0, (restTime = 00) + "m");
+        this.SetValue(0, (restTime = 0) + "m");
         this.SetValue(1, (temperature = 293) + "K");
-        this.SetValue(2, (bakeTime = 00) + "m");
+        this.SetValue(2, (bakeTime = 0) + "m");
         this.SelectOption(0);
         // Playback starts silent, and Update fades the volume up toward 0.5.
         this.audioSource.volume = 0;
@@ -150,17 +150,13 @@ public class ElectricOvenController : MonoBehaviour
         // change option
         if(Input.GetButtonDown("Left"))
         {
-            int option = this.selectedOption;
             // Adding childCount - 1 keeps the value non-negative before the modulo, so Left on
             // option 0 wraps to the last option.
-            option = (option + this.options.childCount - 1) % this.options.childCount;
-            this.SelectOption(option);
+            this.SelectOption((this.selectedOption + this.options.childCount - 1) % this.options.childCount);
         }
         if (Input.GetButtonDown("Right"))
         {
-            int option = this.selectedOption;
-            option = (option + 1) % this.options.childCount;
-            this.SelectOption(option);
+            this.SelectOption((this.selectedOption + 1) % this.options.childCount);
         }
 
         // change value
