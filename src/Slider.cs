@@ -16,7 +16,7 @@ public class Slider : MonoBehaviour
     {
         // Linear interpolation without clamping, so p outside 0..1 places the bar beyond min or
         // max; p = 0.5 puts it midway.
-        barGameObject.transform.position = (p) * (maxGameObject.transform.position - minGameObject.transform.position) + 
+        barGameObject.transform.position = p * (maxGameObject.transform.position - minGameObject.transform.position) + 
             minGameObject.transform.position;
     }
 }
